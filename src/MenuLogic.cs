@@ -192,21 +192,7 @@ public class MenuLogic : MonoBehaviour {
 			}
 			Application.targetFrameRate = 30;
 			ProgressManager.initialize();
-			if(ProgressManager._quality == 1)
-			{
-				ProgressManager._slowDevice = true;
-				ProgressManager._shadowEnabled = false;
-			}
-			if(ProgressManager._quality == 2)
-			{
-				ProgressManager._slowDevice = false;
-				ProgressManager._shadowEnabled = false;
-			}
-			if(ProgressManager._quality == 3)
-			{
-				ProgressManager._slowDevice = false;
-				ProgressManager._shadowEnabled = true;
-			}
+			applyQuality();
 		}
 		Screen.orientation = ScreenOrientation.Portrait;
 		// The setter skips equal values, so this only fires its side effects when the saved
@@ -247,6 +233,28 @@ public class MenuLogic : MonoBehaviour {
 			}
 		}
 		ProgressManager.save();
+	}
+	
+	/// <summary>
+	/// Sets the slow-device and shadow flags from ProgressManager._quality (1 to 3); the settings
+	/// screen calls it again when the quality changes.
+	/// </summary>
+	public static void applyQuality () {
+		if(ProgressManager._quality == 1)
+		{
+			ProgressManager._slowDevice = true;
+			ProgressManager._shadowEnabled = false;
+		}
+		if(ProgressManager._quality == 2)
+		{
+			ProgressManager._slowDevice = false;
+			ProgressManager._shadowEnabled = false;
+		}
+		if(ProgressManager._quality == 3)
+		{
+			ProgressManager._slowDevice = false;
+			ProgressManager._shadowEnabled = true;
+		}
 	}
 	
 	/// <summary>
