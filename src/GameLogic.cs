@@ -410,7 +410,7 @@ public class GameLogic : MonoBehaviour
         
         _otherEnvironmentObjectsPool = new List<OtherEnvironmentObject>();
         // Slot layout: 0 bridge, 1-2 house1, 3-4 house2, 5-6 house3, 7-8 pit, 9-10 broken car.
-        // PIT_INDEXES and BROKEN_CAR_INDEXES address these slots directly. This pool is never
+        // The *_INDEXES constants address these slots directly. This pool is never
         // reordered, so the creation order here must stay in step with those constants.
         for(int i = 0; i < OEO_POOL_LENGTH; i++)
         {
@@ -628,6 +628,7 @@ public class GameLogic : MonoBehaviour
 
             updateEnemies();                       
             updateOtherEnvironmentObjects();            
+            updatePalms();
 		  
             updateCoins();
             updateHealthPacks();
@@ -961,14 +962,14 @@ public class GameLogic : MonoBehaviour
         if(_lastOEOBridgeMotorcycleDistance + 100 < _motorcycle._coveredDistance)
         {
             _createCurrentOEO = true;
-            _oeoIndex = Random.Range((int)OtherEnvironmentObject.PIT_INDEXES.x, (int)OtherEnvironmentObject.PIT_INDEXES.y + 1);
+            _oeoIndex = Random.Range((int)OtherEnvironmentObject.BRIDGE_INDEXES.x, (int)OtherEnvironmentObject.BRIDGE_INDEXES.y + 1);
             
             _lastOEOBridgeMotorcycleDistance = _motorcycle._coveredDistance;
         }
         else if(_lastOEOHouseMotorcycleDistance + 50 < _motorcycle._coveredDistance)
         {
             _createCurrentOEO = true;
-            _oeoIndex = Random.Range((int)OtherEnvironmentObject.BROKEN_CAR_INDEXES.x, (int)OtherEnvironmentObject.BROKEN_CAR_INDEXES.y + 1);
+            _oeoIndex = Random.Range((int)OtherEnvironmentObject.HOUSE_INDEXES.x, (int)OtherEnvironmentObject.HOUSE_INDEXES.y + 1);
             
             _lastOEOHouseMotorcycleDistance = _motorcycle._coveredDistance;
         }        
@@ -1151,6 +1152,8 @@ public class GameLogic : MonoBehaviour
     public void activateAchievement(int achievement)
     {
         Debug.Log("ACHIEVEMENT UNLOCKED: " + achievement);
+        _gameplayUI._inGameHUD.activateAchievement(achievement);
+        audio.PlayOneShot(_au_achievement);
     }
     
     /// <summary>

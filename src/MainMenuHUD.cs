@@ -21,6 +21,7 @@ public class MainMenuHUD: MonoBehaviour
 	UIZoomButton _highScoreButton;
 
 	UIZoomButton _settingsButton;
+	UIZoomButton _achievementsListButton;
 
 	/// <summary>
 	/// Small horizontal shift: Play moves left by it, while More and Credits move right by the same
@@ -69,8 +70,8 @@ public class MainMenuHUD: MonoBehaviour
 		_achievementsButton.scale = new Vector3(screen_size, screen_size, 1.0f);
 		_achievementsButton.positionFromBottomRight(0.025f, 0.025f);
 		_achievementsButton.onTouchUpInside += achievementsButtonClick;
-		// The achievement and leaderboard buttons are built hidden, and setVisibility never shows
-		// them.
+		// The achievement and leaderboard buttons are built hidden; only showGKButtons shows them,
+		// once sign-in answers.
 		_achievementsButton.hidden = true;
 		
 		_highScoreButton = UIZoomButton.create (mainToolkit, "btn_gk_score.png", "btn_gk_score.png");
@@ -87,11 +88,19 @@ public class MainMenuHUD: MonoBehaviour
 		// The settings button fades to half alpha over 0.8 s right after it is created.
 		_settingsButton.alphaTo(0.5f, 0.8f, Easing.Linear.easeInOut);
 		_settingsButton.onTouchUpInside += settingsButtonClick;
+		
+		_achievementsListButton = UIZoomButton.create (mainToolkit, "btn_achievements.png", "btn_achievements.png");
+		_achievementsListButton.initialScale = new Vector3(screen_size, screen_size, 1.0f);
+		_achievementsListButton.scale = new Vector3(screen_size, screen_size, 1.0f);
+		_achievementsListButton.positionFromBottomLeft(0.02f, 0.18f);
+		_achievementsListButton.onTouchUpInside += achievementsListButtonClick;
 	}
 	
 	public
 	void showGKButtons()
 	{
+		_achievementsButton.hidden = false;
+		_highScoreButton.hidden = false;
 	}
 	
 	
@@ -165,6 +174,11 @@ public class MainMenuHUD: MonoBehaviour
 		_menuLogic._menuUI.setActiveLayer (MenuUI.LAYER_SETTINGS);
 	}
 	
+	void achievementsListButtonClick(UIButton sender)
+	{
+		_menuLogic._menuUI.setActiveLayer(MenuUI.LAYER_ACHIEVEMENTS);
+	}
+	
 	
 	//////////////////////////////////////
 	//////////////////////////////////////
@@ -183,5 +197,12 @@ public class MainMenuHUD: MonoBehaviour
 		_gameLogo.hidden = !visible;
 
 		_settingsButton.hidden = !visible;
+		_achievementsListButton.hidden = !visible;
+		
+		if(!visible)
+		{
+			_achievementsButton.hidden = true;
+			_highScoreButton.hidden = true;
+		}
 	}
 }
