@@ -82,15 +82,18 @@ public abstract class GameTest : IDisposable
 		return show().Any(line => line.Contains(fragment));
 	}
 
-	// Taps the centre of the nth visible thing whose line holds the fragment.
-	protected void tap(string fragment, int nth = 0)
+	// The centre, as "X Y", of the nth visible thing whose line holds the fragment.
+	protected string centre(string fragment, int nth = 0)
 	{
 		string line = show().Where(l => l.Contains(fragment)).ElementAtOrDefault(nth);
 		Assert.True(line != null, "nothing shown with " + fragment + ":\n" + string.Join("\n", show()));
 		Match rect = Regex.Match(line, @"(-?\d+),(-?\d+) (\d+)x(\d+)");
-		int x = int.Parse(rect.Groups[1].Value) + int.Parse(rect.Groups[3].Value) / 2;
-		int y = int.Parse(rect.Groups[2].Value) + int.Parse(rect.Groups[4].Value) / 2;
-		run("tap " + x + " " + y);
+		return (int.Parse(rect.Groups[1].Value) + int.Parse(rect.Groups[3].Value) / 2) + " " + (int.Parse(rect.Groups[2].Value) + int.Parse(rect.Groups[4].Value) / 2);
+	}
+
+	protected void tap(string fragment, int nth = 0)
+	{
+		run("tap " + centre(fragment, nth));
 	}
 
 	protected string log()

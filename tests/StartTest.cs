@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class StartTest : GameTest
@@ -5,7 +6,12 @@ public class StartTest : GameTest
 	[Fact]
 	public void splashGivesWayToTheMainMenu()
 	{
-		startToMainMenu();
+		Host.start();
+		Assert.False(shows("btn_play.png"));
+		run("wait 60");
 		Assert.True(shows("btn_play.png"));
+		Assert.True(AudioMusic.instance.audio.isPlaying);
+		Assert.Contains("requestAndShowAdMobAd", log());
+		Assert.True(shows("btn_gk_ach.png") && shows("btn_gk_score.png"));
 	}
 }
