@@ -130,8 +130,7 @@ public class CustomTerrain : MonoBehaviour {
 	}
 	public static int getRandomLane()
 	{
-		// Can return 0 when the remainder is exactly 0, which is not a lane.
-		return Mathf.CeilToInt(((Random.value*10f)%3f));
+		return Mathf.FloorToInt(((Random.value*10f)%3f))+1;
 	}
 	public static int getRandomLaneInMenu()
 	{

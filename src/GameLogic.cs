@@ -1081,7 +1081,7 @@ public class GameLogic : MonoBehaviour
                 _enemiesPool.Add(_tempEnemy);             
                 
                 _tempEnemy.gameObject.SetActiveRecursively(true);
-                _tempEnemy._container.transform.rotation = Quaternion.Euler(_tempEnemy._container.transform.rotation.x, 0f, _tempEnemy._container.transform.rotation.z);
+                _tempEnemy._container.transform.rotation = Quaternion.Euler(_tempEnemy._container.transform.rotation.eulerAngles.x, 0f, _tempEnemy._container.transform.rotation.eulerAngles.z);
                 // New enemies appear 65 units ahead, with only their yaw reset so each one faces
                 // straight down the road.
                 _tempEnemy._container.transform.position = new Vector3(_tempEnemy._container.transform.position.x, _tempEnemy._container.transform.position.y, 65f);

@@ -33,9 +33,9 @@ public class GameplayUI : MonoBehaviour {
 		_tutorialViewed = ProgressManager._helpViewed;
 	}
 	
-	public void ingameCustomUpdate(int motorcycleHealth, int score, int coinsCollected, float motorcycleSpeed, bool brakeEnabled)
+	public void ingameCustomUpdate(int motorcycleHealth, int coinsCollected, int score, float motorcycleSpeed, bool brakeEnabled)
 	{
-		_inGameHUD.customUpdate(motorcycleHealth,score,coinsCollected,motorcycleSpeed,brakeEnabled);
+		_inGameHUD.customUpdate(motorcycleHealth,coinsCollected,score,motorcycleSpeed,brakeEnabled);
 	}
 	
 	public void setActiveLayer(int layer)

@@ -120,9 +120,8 @@ public class MenuUI : MonoBehaviour
 		}
 		this._fullFadeBackground.color = _fullFadeBackgroundColor;
 		
-		// The checks below are separate ifs on the current _activeLayer, so one key press can pass
-		// through several of them. From Message, if the previous layer was Motorcycle Select, the
-		// next check also jumps on to Environment Select.
+		// The checks below are separate ifs on the current _activeLayer. Message and Daily Reward
+		// share one chain, so a message opened over Daily Reward goes back to it and no further.
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			if(_activeLayer == LAYER_MAIN_MENU)
@@ -144,8 +143,7 @@ public class MenuUI : MonoBehaviour
 			{
 				setActiveLayer(_previousLayer);
 			}
-			
-			if(_activeLayer == LAYER_DAILY_REWARD)
+			else if(_activeLayer == LAYER_DAILY_REWARD)
 			{
 				setActiveLayer(LAYER_ENVIRONMENT_SELECT);
 			}

@@ -33,7 +33,7 @@ public class MotorcycleCollider : MonoBehaviour {
 				_sparks = (ParticleSystem)Instantiate(_sparksPrefab);
 				_sparks.transform.position = _motorcycle._container.transform.position;
 				// Destroying after half a second leaves the burst time to play.
-				Destroy(_sparks,0.5f);
+				Destroy(_sparks.gameObject,0.5f);
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class SaveKeys
 {
@@ -235,8 +236,8 @@ public class ProgressManager : MonoBehaviour
 			_achievements[i] = new Achievement(i, Convert.ToBoolean(PlayerPrefs.GetString(SaveKeys.NA_ACHIEVEMENT + i)));
 		}
 		
-		// Parsed with the current culture, matching how save() writes it with ToString().
-		_lastRewardDate = DateTime.Parse(PlayerPrefs.GetString(SaveKeys.DATE_LAST_REWARD_DATE));
+		// Parsed with the invariant culture, matching how save() writes it.
+		_lastRewardDate = DateTime.Parse(PlayerPrefs.GetString(SaveKeys.DATE_LAST_REWARD_DATE), CultureInfo.InvariantCulture);
 		_rewardCounter = PlayerPrefs.GetInt(SaveKeys.INT_REWARD_COUNTER);
 		
 		_adsRemoved = Convert.ToBoolean(PlayerPrefs.GetString(SaveKeys.BOOL_ADS_REMOVED));
@@ -268,8 +269,8 @@ public class ProgressManager : MonoBehaviour
 			PlayerPrefs.SetString(SaveKeys.NA_ACHIEVEMENT + i, _achievements[i]._unlocked.ToString());
 		}
 		
-		// Stored as a culture-dependent string, so it must be read back under the same culture.
-		PlayerPrefs.SetString(SaveKeys.DATE_LAST_REWARD_DATE, _lastRewardDate.ToString());
+		// Stored with the invariant culture, so a change of the device's language keeps it readable.
+		PlayerPrefs.SetString(SaveKeys.DATE_LAST_REWARD_DATE, _lastRewardDate.ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.SetInt(SaveKeys.INT_REWARD_COUNTER, _rewardCounter);
 
 		PlayerPrefs.SetString(SaveKeys.BOOL_ADS_REMOVED, _adsRemoved.ToString());

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -16,6 +17,7 @@ public abstract class GameTest : IDisposable
 	protected readonly string _prefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 	protected readonly StringWriter _log = new StringWriter();
 	readonly TextWriter _console = Console.Out;
+	readonly CultureInfo _culture = CultureInfo.CurrentCulture;
 
 	protected GameTest()
 	{
@@ -28,6 +30,7 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.reset();
 		Console.SetOut(_console);
+		CultureInfo.CurrentCulture = _culture;
 		File.Delete(_prefsPath);
 	}
 

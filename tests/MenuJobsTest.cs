@@ -155,6 +155,7 @@ public class MenuJobsTest : GameTest
 	[Fact]
 	public void otherMainMenuButtonsOpenTheirScreensAndServices()
 	{
+		Social.localUser.authenticated = true;
 		startToMainMenu();
 		tap("btn_more.png");
 		tap("btn_gk_ach.png");
@@ -196,6 +197,13 @@ public class MenuJobsTest : GameTest
 		}
 		run("key escape");
 		Assert.True(Engine.quit);
+		reset();
+		startToMainMenu();
+		MenuUI menuUI = GameObject.Find("Main Camera").GetComponent<MenuUI>();
+		menuUI.setActiveLayer(MenuUI.LAYER_DAILY_REWARD);
+		menuUI.setActiveLayer(MenuUI.LAYER_MESSAGE);
+		run("key escape");
+		Assert.True(shows("DAILY REWARD"));
 	}
 
 	[Fact]

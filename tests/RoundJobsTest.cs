@@ -75,6 +75,12 @@ public class RoundJobsTest : GameTest
 		return names.Any(name => GameObject.Find(name + "(Clone)") != null);
 	}
 
+	// The roadside slot that GameLogic last picked.
+	OtherEnvironmentObject roadside()
+	{
+		return ((System.Collections.Generic.List<OtherEnvironmentObject>)field(game(), "_otherEnvironmentObjectsPool"))[(int)field(game(), "_oeoIndex")];
+	}
+
 	static readonly string[] ENEMIES = {"Enemy1", "Enemy2", "Enemy3", "Enemy4", "EnemyCop"};
 
 	// The last health gone: the bike is out of control and rolls to a stop.
@@ -117,6 +123,12 @@ public class RoundJobsTest : GameTest
 		Assert.True(onRoad(ENEMIES), "no traffic");
 		Assert.True(onRoad("Palm1", "Palm2") && onRoad("Coin"), "no palms or coins");
 		Assert.True((int)field(game(), "_difficultyLevel") > 0);
+		// Every roadside timer has run out: the bridge's turn comes first, then a house's.
+		game()._motorcycle._coveredDistance += 1000f;
+		run("wait 1");
+		Assert.True(roadside()._isBridge);
+		run("wait 1");
+		Assert.True(roadside()._isHouse);
 	}
 
 	[Fact]
@@ -152,6 +164,7 @@ public class RoundJobsTest : GameTest
 		Assert.NotNull(GameObject.Find("SparksBurst(Clone)"));
 		Assert.False(game()._hitTheCop);
 		run("wait 30");
+		Assert.Null(GameObject.Find("SparksBurst(Clone)"));
 		atBike(game()._enemyCopPrefab);
 		run("wait 1");
 		Assert.True(game()._hitTheCop);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -121,8 +122,11 @@ public class ProgressRulesTest : RulesTest
 		ProgressManager._lastRewardDate = date;
 		ProgressManager._rewardCounter = 5;
 		ProgressManager._adsRemoved = true;
+		// Saved under one language and loaded under another.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		ProgressManager.save();
 		reset();
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		ProgressManager.initialize();
 		Assert.Equal(1234, ProgressManager._highScore);
 		Assert.Equal(567, ProgressManager._coins);
@@ -356,7 +360,7 @@ public class LaneRulesTest : RulesTest
 	public void randomLanesStayInTheirRanges()
 	{
 		int[] lanes = Enumerable.Range(0, 1000).Select(_ => CustomTerrain.getRandomLane()).ToArray();
-		Assert.All(lanes, lane => Assert.InRange(lane, 0, 3));
+		Assert.All(lanes, lane => Assert.InRange(lane, 1, 3));
 		Assert.Superset(new[]{1, 2, 3}.ToHashSet(), lanes.ToHashSet());
 		int[] menuLanes = Enumerable.Range(0, 1000).Select(_ => CustomTerrain.getRandomLaneInMenu()).ToArray();
 		Assert.All(menuLanes, lane => Assert.InRange(lane, 1, 3));
