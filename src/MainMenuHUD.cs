@@ -71,7 +71,7 @@ public class MainMenuHUD: MonoBehaviour
 		_achievementsButton.positionFromBottomRight(0.025f, 0.025f);
 		_achievementsButton.onTouchUpInside += achievementsButtonClick;
 		// The achievement and leaderboard buttons are built hidden; only showGKButtons shows them,
-		// once sign-in answers.
+		// once sign-in succeeds.
 		_achievementsButton.hidden = true;
 		
 		_highScoreButton = UIZoomButton.create (mainToolkit, "btn_gk_score.png", "btn_gk_score.png");

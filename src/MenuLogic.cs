@@ -279,10 +279,10 @@ public class MenuLogic : MonoBehaviour {
 			}
 		}
         
-        // Game service buttons appear only if the main menu is still the active layer when
-        // authentication returns.
+        // Game service buttons appear only if sign-in succeeded and the main menu is still the
+        // active layer when authentication returns.
         Social.localUser.Authenticate((bool success)=>{
-            if(MenuUI._activeLayer==1)
+            if(success && MenuUI._activeLayer==1)
             {
                 _menuUI._mainMenuHUD.showGKButtons();
             }

@@ -41,8 +41,8 @@ public class SplashScreen : MonoBehaviour
 
 		Social.localUser.Authenticate((bool success) => {
 			// The callback may arrive after the player has left the main menu, so the buttons are
-			// shown only if layer 1 is still active.
-			if (MenuUI._activeLayer == 1)
+			// shown only if sign-in succeeded and layer 1 is still active.
+			if (success && MenuUI._activeLayer == 1)
 			{
 				menuLogic._menuUI._mainMenuHUD.showGKButtons();
 			}

@@ -12,6 +12,7 @@ public class StartTest : GameTest
 		Assert.True(shows("btn_play.png"));
 		Assert.True(AudioMusic.instance.audio.isPlaying);
 		Assert.Contains("requestAndShowAdMobAd", log());
-		Assert.True(shows("btn_gk_ach.png") && shows("btn_gk_score.png"));
+		// Sign-in answered "not signed in": the game-service buttons stay hidden.
+		Assert.False(shows("btn_gk_ach.png") || shows("btn_gk_score.png"));
 	}
 }

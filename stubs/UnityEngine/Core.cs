@@ -739,6 +739,7 @@ namespace UnityEngine
 			quit = false;
 			Application.loadedLevel = 0;
 			Input.reset();
+			Social.localUser.authenticated = false;
 		}
 	}
 }

@@ -254,7 +254,8 @@ namespace UnityEngine
 		}
 	}
 
-	// No game service here: nobody is ever signed in.
+	// No game service here: sign-in answers "not signed in" unless a test's own call sets
+	// authenticated.
 	public static class Social
 	{
 		public static LocalUser localUser { get; } = new LocalUser();
@@ -272,9 +273,11 @@ namespace UnityEngine
 
 	public class LocalUser
 	{
+		public bool authenticated;
+
 		public void Authenticate(System.Action<bool> callback)
 		{
-			callback(false);
+			callback(authenticated);
 		}
 	}
 
