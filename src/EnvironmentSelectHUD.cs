@@ -39,15 +39,15 @@ public class EnvironmentSelectHUD: MonoBehaviour
 	{
 		screen_size = _menuLogic.screen_size;
 		
-		Vector3 robin = new Vector3 (0, 0, 0);
-		robin.y = StoreManager.instance.padding * screen_size;
+		Vector3 paddingOffset = new Vector3 (0, 0, 0);
+		paddingOffset.y = StoreManager.instance.padding * screen_size;
 		
 		_chooseYourEnvironmentText = text.addTextInstance ("CHOOSE YOUR\nENVIRONMENT", 0.0f, 0.0f);
 		_chooseYourEnvironmentText.textScale = 0.8f * screen_size;
 		
 		_chooseYourEnvironmentText.positionFromTop(0.01f * screen_size);
 		
-		_chooseYourEnvironmentText.position += robin;
+		_chooseYourEnvironmentText.position += paddingOffset;
 		
 		_coinsText = text.addTextInstance ("COINS:", 0.0f, 0.0f);
 		_coinsText.textScale = 0.6f * screen_size;
@@ -152,9 +152,9 @@ public class EnvironmentSelectHUD: MonoBehaviour
 		_currentEnvironment = index;
 		if(_visible)
 		{
-			bool st = ProgressManager.getEnvironmentUnlockedStatus(index);
+			bool unlocked = ProgressManager.getEnvironmentUnlockedStatus(index);
 			// Buy and Go share the bottom-right corner, so exactly one of them is shown at a time.
-			if(st)
+			if(unlocked)
 			{
 				_buyButton.hidden = true;
 				_goButton.hidden = false;
@@ -167,9 +167,9 @@ public class EnvironmentSelectHUD: MonoBehaviour
 			
 			// The cost text is filled in even when unlocked, but it is hidden in that case.
 			_costText.text = "COST: " + ProgressManager.getEnvironmentCost(_currentEnvironment).ToString();
-			_costText.hidden = st;
+			_costText.hidden = unlocked;
 			
-			_environmentLock.hidden = st;
+			_environmentLock.hidden = unlocked;
 
 			_coinsText.text = "COINS: " + ProgressManager._coins;
 			scrollCharacteristics();

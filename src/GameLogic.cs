@@ -98,7 +98,7 @@ public class GameLogic : MonoBehaviour
     private float _lastOEOBrokenCarMotorcycleDistance;
     
 	
-    private OtherEnvironmentObject _tempOEO;
+    private OtherEnvironmentObject _lastSpawnedOEO;
     
     private List<Palm> _palmsPool;              
     public Palm _palm1Prefab;           
@@ -123,7 +123,7 @@ public class GameLogic : MonoBehaviour
     public PowerUp _healthPackPrefab;        
     private float _lastHealthPackMotorcycleDistance;
     
-    private Enemy _tempEnemy;
+    private Enemy _lastSpawnedEnemy;
     
     private Vector3 _cameraPosition;
     private Vector3 _cameraRotation;
@@ -1006,34 +1006,34 @@ public class GameLogic : MonoBehaviour
                     (_otherEnvironmentObjectsPool[_oeoIndex]._isPit && random < 0.4f) ||
                     (_otherEnvironmentObjectsPool[_oeoIndex]._isBrokenCar && random < 0.5f))
                 {
-                    _tempOEO = _otherEnvironmentObjectsPool[_oeoIndex];
+                    _lastSpawnedOEO = _otherEnvironmentObjectsPool[_oeoIndex];
                     // These objects go only in lane 1 or lane 3.
                     if(Random.value < 0.5)
                     {
-                        _tempOEO.lane = 1;
+                        _lastSpawnedOEO.lane = 1;
                     }
                     else
                     {
-                        _tempOEO.lane = 3;
+                        _lastSpawnedOEO.lane = 3;
                     }
                     
                     // Pits are placed much farther ahead, at 200 units, than other objects at 70.
-                    if(_tempOEO._isPit)
+                    if(_lastSpawnedOEO._isPit)
                     {
-                        _tempOEO._container.transform.position = new Vector3(_tempOEO._container.transform.position.x, _tempOEO._container.transform.position.y, 200f);
+                        _lastSpawnedOEO._container.transform.position = new Vector3(_lastSpawnedOEO._container.transform.position.x, _lastSpawnedOEO._container.transform.position.y, 200f);
                     }
                     else
                     {
-                        _tempOEO._container.transform.position = new Vector3(_tempOEO._container.transform.position.x, _tempOEO._container.transform.position.y, 70f);
+                        _lastSpawnedOEO._container.transform.position = new Vector3(_lastSpawnedOEO._container.transform.position.x, _lastSpawnedOEO._container.transform.position.y, 70f);
                     }
                     
-                    if(_tempOEO._isBrokenCar)
+                    if(_lastSpawnedOEO._isBrokenCar)
                     {
                         // Broken cars get a random yaw so repeats look different.
-                        _tempOEO._container.transform.rotation = Quaternion.Euler(0f, Random.Range(0f, 359f), 0f);
+                        _lastSpawnedOEO._container.transform.rotation = Quaternion.Euler(0f, Random.Range(0f, 359f), 0f);
                     }
                     
-                    _tempOEO.gameObject.SetActiveRecursively(true);
+                    _lastSpawnedOEO.gameObject.SetActiveRecursively(true);
                 }
             }
         }
@@ -1053,9 +1053,9 @@ public class GameLogic : MonoBehaviour
                 
                 // As with enemies, the last spawned object is switched off if it overlaps any
                 // other active object.
-                if(_tempOEO != null && _otherEnvironmentObjectsPool[i] != _tempOEO && IntersectionTest.testTwoObjects(_tempOEO.colliders, _otherEnvironmentObjectsPool[i].colliders))
+                if(_lastSpawnedOEO != null && _otherEnvironmentObjectsPool[i] != _lastSpawnedOEO && IntersectionTest.testTwoObjects(_lastSpawnedOEO.colliders, _otherEnvironmentObjectsPool[i].colliders))
                 {
-                    _tempOEO.gameObject.SetActiveRecursively(false);
+                    _lastSpawnedOEO.gameObject.SetActiveRecursively(false);
                 }
             }
         }        
@@ -1076,38 +1076,38 @@ public class GameLogic : MonoBehaviour
             // spawns and moves to the back of the queue.
             if(!_enemiesPool[0].gameObject.active && Random.value < 0.8f)
             {
-                _tempEnemy = _enemiesPool[0];
+                _lastSpawnedEnemy = _enemiesPool[0];
                 _enemiesPool.RemoveAt(0);
-                _enemiesPool.Add(_tempEnemy);             
+                _enemiesPool.Add(_lastSpawnedEnemy);             
                 
-                _tempEnemy.gameObject.SetActiveRecursively(true);
-                _tempEnemy._container.transform.rotation = Quaternion.Euler(_tempEnemy._container.transform.rotation.eulerAngles.x, 0f, _tempEnemy._container.transform.rotation.eulerAngles.z);
+                _lastSpawnedEnemy.gameObject.SetActiveRecursively(true);
+                _lastSpawnedEnemy._container.transform.rotation = Quaternion.Euler(_lastSpawnedEnemy._container.transform.rotation.eulerAngles.x, 0f, _lastSpawnedEnemy._container.transform.rotation.eulerAngles.z);
                 // New enemies appear 65 units ahead, with only their yaw reset so each one faces
                 // straight down the road.
-                _tempEnemy._container.transform.position = new Vector3(_tempEnemy._container.transform.position.x, _tempEnemy._container.transform.position.y, 65f);
+                _lastSpawnedEnemy._container.transform.position = new Vector3(_lastSpawnedEnemy._container.transform.position.x, _lastSpawnedEnemy._container.transform.position.y, 65f);
                 
                 // Spawns in a lane other than the previous enemy's, so consecutive enemies do not
                 // stack in one lane.
-                _tempEnemy.lane = CustomTerrain.getOtherLane(_lastEnemyLane);
+                _lastSpawnedEnemy.lane = CustomTerrain.getOtherLane(_lastEnemyLane);
                 
-                if(_tempEnemy._isCop)
+                if(_lastSpawnedEnemy._isCop)
                 {
-                    _tempEnemy.resetCopValues();
+                    _lastSpawnedEnemy.resetCopValues();
                 }
                 
                 // Only the two pit slots are checked. A new enemy sharing a lane with an active
                 // pit is switched off again instead of spawning.
-                if(_otherEnvironmentObjectsPool[(int)OtherEnvironmentObject.PIT_INDEXES.x].gameObject.active && _otherEnvironmentObjectsPool[(int)OtherEnvironmentObject.PIT_INDEXES.x].lane == _tempEnemy.lane ||
-                    _otherEnvironmentObjectsPool[(int)OtherEnvironmentObject.PIT_INDEXES.y].gameObject.active && _otherEnvironmentObjectsPool[(int)OtherEnvironmentObject.PIT_INDEXES.y].lane == _tempEnemy.lane)
+                if(_otherEnvironmentObjectsPool[(int)OtherEnvironmentObject.PIT_INDEXES.x].gameObject.active && _otherEnvironmentObjectsPool[(int)OtherEnvironmentObject.PIT_INDEXES.x].lane == _lastSpawnedEnemy.lane ||
+                    _otherEnvironmentObjectsPool[(int)OtherEnvironmentObject.PIT_INDEXES.y].gameObject.active && _otherEnvironmentObjectsPool[(int)OtherEnvironmentObject.PIT_INDEXES.y].lane == _lastSpawnedEnemy.lane)
                 {
-                    _tempEnemy.gameObject.SetActiveRecursively(false);
+                    _lastSpawnedEnemy.gameObject.SetActiveRecursively(false);
 				}
 				else
 				{
-					_tempEnemy.gameObject.SetActiveRecursively(true);
+					_lastSpawnedEnemy.gameObject.SetActiveRecursively(true);
                 }
                 
-                _lastEnemyLane = _tempEnemy.lane;                
+                _lastEnemyLane = _lastSpawnedEnemy.lane;                
                 // The order is reshuffled after every 15 spawns, one full pass of the pool.
                 _enemySortCounter++;
                 if(_enemySortCounter >= ENEMIES_POOL_LENGTH)
@@ -1139,11 +1139,11 @@ public class GameLogic : MonoBehaviour
                     _enemiesPool[i].customUpdate(_deltaTime, _motorcycle._speed, _enemiesPool, _otherEnvironmentObjectsPool);
                 }
                 
-                // _tempEnemy keeps pointing at the last spawned enemy across frames. Any overlap
-                // with another active enemy switches it off.
-                if(_tempEnemy != null && _enemiesPool[i] != _tempEnemy && IntersectionTest.testTwoObjects(_tempEnemy.colliders, _enemiesPool[i].colliders))
+                // _lastSpawnedEnemy is kept across frames. Any overlap with another active enemy
+                // switches it off.
+                if(_lastSpawnedEnemy != null && _enemiesPool[i] != _lastSpawnedEnemy && IntersectionTest.testTwoObjects(_lastSpawnedEnemy.colliders, _enemiesPool[i].colliders))
                 {
-                    _tempEnemy.gameObject.SetActiveRecursively(false);
+                    _lastSpawnedEnemy.gameObject.SetActiveRecursively(false);
                 }
             }
         }        

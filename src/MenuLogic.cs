@@ -218,7 +218,7 @@ public class MenuLogic : MonoBehaviour {
 		}
 		else
 		{
-			StartCoroutine(MyMethod());
+			StartCoroutine(showMainMenuAfterSplash());
 		}
 		updateBikesVisibility();
 		updateEnvMaps();
@@ -260,7 +260,7 @@ public class MenuLogic : MonoBehaviour {
 	/// <summary>
 	/// First launch waits for the splash before showing the main menu and fading the splash out.
 	/// </summary>
-	IEnumerator MyMethod() {
+	IEnumerator showMainMenuAfterSplash() {
 		yield return new WaitForSeconds(1.1f);
 		_menuUI.init();
 		_menuUI.setActiveLayer(1);

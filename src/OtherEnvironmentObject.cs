@@ -91,15 +91,13 @@ public class OtherEnvironmentObject : MonoBehaviour, CollidingObject
 					switch(_internalHouseType)
 					{
 						case 1:
-							// Here the x position is DESTROYING_DISTANCE, i.e. -10, not a house
-							// offset constant.
-							_container.transform.position = new Vector3(DESTROYING_DISTANCE, _container.transform.position.y, _container.transform.position.z);
+							_container.transform.position = new Vector3(-HOUSE_01_X_OFFSET_L, _container.transform.position.y, _container.transform.position.z);
 						break;
 					case 2:
 						_container.transform.position = new Vector3(-HOUSE_02_X_OFFSET_L, _container.transform.position.y, _container.transform.position.z);
 						break;
 					case 3:
-						_container.transform.position = new Vector3(DESTROYING_DISTANCE, _container.transform.position.y, _container.transform.position.z);
+						_container.transform.position = new Vector3(-HOUSE_03_X_OFFSET_L, _container.transform.position.y, _container.transform.position.z);
 						break;
 					}
 					
