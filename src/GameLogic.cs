@@ -147,7 +147,7 @@ public class GameLogic : MonoBehaviour
             // behind the first-run help screen.
             if(_isPaused)
             {
-                _gameplayUI.setActiveLayer(2);
+                _gameplayUI.setActiveLayer(GameplayUI.LAYER_PAUSE);
                 _motorcycle.pauseParticles();
                 
                 if(ProgressManager._helpViewed)
@@ -159,7 +159,7 @@ public class GameLogic : MonoBehaviour
             }
             else
             {
-                _gameplayUI.setActiveLayer(1);
+                _gameplayUI.setActiveLayer(GameplayUI.LAYER_INGAME);
                 _motorcycle.resumeParticles();
                 
                 // Unpausing restores sound only if the player has sound enabled.
@@ -190,7 +190,7 @@ public class GameLogic : MonoBehaviour
                 ProgressManager.endOfRoundUpdate((int)_score, _coinsCollected, _milesDriven);
                 ProgressManager.save();
 
-                StoreManager.instance.flurryLogEventWithParams("Game_Finished",
+                StoreManager.instance.flurryLogEventWithParams(StoreManager.F_EVENT_GAME_FINISHED,
                     "moto_" + Motorcycle._type, 
                     "score_" + (int)_score,
                     "coins_" + _coinsCollected);
@@ -198,7 +198,7 @@ public class GameLogic : MonoBehaviour
                 StoreManager.instance.unlockScreen();
                 
                 _gameplayUI._loseMenu.setParameters((int)_score, _coinsCollected, ProgressManager.newBikeAvailable());
-                _gameplayUI.setActiveLayer(3);
+                _gameplayUI.setActiveLayer(GameplayUI.LAYER_LOSE);
                 
                 // The fullscreen ad is shown only when ads have not been removed.
                 if(!ProgressManager._adsRemoved)
@@ -208,7 +208,7 @@ public class GameLogic : MonoBehaviour
             }
             else
             {
-                _gameplayUI.setActiveLayer(1);
+                _gameplayUI.setActiveLayer(GameplayUI.LAYER_INGAME);
             }
         }
     }   
@@ -232,7 +232,7 @@ public class GameLogic : MonoBehaviour
         ui.Init(StoreManager.instance.screenW, StoreManager.instance.screenH);
 		ProgressManager.save();
 
-        StoreManager.instance.flurryLogEvent("Game_Started");
+        StoreManager.instance.flurryLogEvent(StoreManager.F_EVENT_GAME_STARTED);
         StoreManager.instance.lockScreen();
 
         AudioMusic.instance.play();
@@ -245,7 +245,7 @@ public class GameLogic : MonoBehaviour
         lose = false;
         isPaused = false;
 
-        _gameplayUI.setActiveLayer(1);	
+        _gameplayUI.setActiveLayer(GameplayUI.LAYER_INGAME);	
 		
         // The row order must match Motorcycle._type: 0 scooter, 1 Harley, 2 Honda, 3 Wood1, 4
         // moped.
@@ -262,7 +262,7 @@ public class GameLogic : MonoBehaviour
 		
 		// Exactly one of the five terrains stays active for the chosen type. The others are
 		// disabled. Lights 1 and 2 are used only in type 0.
-		if(CustomEnvironment._type == 0)
+		if(CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_A)
 		{
 			_customTerrain = GameObject.Find("CustomTerrain1").GetComponent<CustomTerrain>();
 			
@@ -275,7 +275,7 @@ public class GameLogic : MonoBehaviour
             light_2.SetActiveRecursively(true);
 		}
 		
-		if(CustomEnvironment._type == 1)
+		if(CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_B)
 		{
 			GameObject.Find("CustomTerrain1").SetActiveRecursively(false);
 			_customTerrain = GameObject.Find("CustomTerrain2").GetComponent<CustomTerrain>();
@@ -289,7 +289,7 @@ public class GameLogic : MonoBehaviour
 
 		}
 		
-		if(CustomEnvironment._type == 2)
+		if(CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_C)
 		{
 			GameObject.Find("CustomTerrain1").SetActiveRecursively(false);
 			GameObject.Find("CustomTerrain2").SetActiveRecursively(false);			
@@ -303,7 +303,7 @@ public class GameLogic : MonoBehaviour
 		}
 		
 		
-		if(CustomEnvironment._type == 3)
+		if(CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_D)
 		{
 			GameObject.Find("CustomTerrain1").SetActiveRecursively(false);
 			GameObject.Find("CustomTerrain2").SetActiveRecursively(false);
@@ -317,7 +317,7 @@ public class GameLogic : MonoBehaviour
 		}
 		
 		
-		if(CustomEnvironment._type == 4)
+		if(CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_E)
 		{
 			GameObject.Find("CustomTerrain1").SetActiveRecursively(false);
 			GameObject.Find("CustomTerrain2").SetActiveRecursively(false);
@@ -332,7 +332,7 @@ public class GameLogic : MonoBehaviour
         Texture curTex;
         // Type 0 gets the night reflection map. All other types use the day one, for scenery cars
         // and enemies alike.
-        if (CustomEnvironment._type == 0)
+        if (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_A)
         {
             curTex = nightTex;
         }
@@ -453,7 +453,7 @@ public class GameLogic : MonoBehaviour
             // Roadside props depend on the scenery: types 0, 3 and 4 use two palm kinds (8 each),
             // type 1 uses four cacti, and type 2 uses fir trees, with slot 0 always the fourth
             // kind.
-            if (CustomEnvironment._type == 0)
+            if (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_A)
             {
                 if (i < 8)
                 {
@@ -465,7 +465,7 @@ public class GameLogic : MonoBehaviour
                 }
             }
             
-            if (CustomEnvironment._type == 1)
+            if (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_B)
             {
                 if (i%4 == 0)
                 {
@@ -485,7 +485,7 @@ public class GameLogic : MonoBehaviour
                 }
             }
             
-            if (CustomEnvironment._type == 2)
+            if (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_C)
             {
                 if(i==0)
                 {
@@ -505,7 +505,7 @@ public class GameLogic : MonoBehaviour
                 }
             }
             
-            if (CustomEnvironment._type == 3)
+            if (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_D)
             {
                 if (i < 8)
                 {
@@ -517,7 +517,7 @@ public class GameLogic : MonoBehaviour
                 }
             }
             
-            if(CustomEnvironment._type == 4)
+            if(CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_E)
             {
                 if (i < 8)
                 {
@@ -639,11 +639,11 @@ public class GameLogic : MonoBehaviour
                 _motorcycle.brakeEnabled);
 
             // On the first round, before help has been seen, the game pauses and shows the help
-            // layer (4) instead of the pause layer.
+            // layer instead of the pause layer.
             if(!isPaused && !lose && !ProgressManager._helpViewed)
             {
                 isPaused = true;
-                _gameplayUI.setActiveLayer(4);
+                _gameplayUI.setActiveLayer(GameplayUI.LAYER_TUTORIAL);
             }
         }
         
@@ -716,7 +716,7 @@ public class GameLogic : MonoBehaviour
                 puTemp.showWithAlpha();
                 
                 puTemp.lane = CustomTerrain.getRandomLane();
-                puTemp._container.transform.position = new Vector3(puTemp._container.transform.position.x, puTemp._container.transform.position.y, 55f);
+                puTemp._container.transform.position = new Vector3(puTemp._container.transform.position.x, puTemp._container.transform.position.y, PowerUp.HEALTH_PACK_CREATION_DISTANCE);
 
                 // Only the first active coin found in the same lane is checked. The pack moves to
                 // another lane once, with no further check against other coins.
@@ -736,7 +736,7 @@ public class GameLogic : MonoBehaviour
         {
             if(_healthPacksPool[i].gameObject.active)
             {
-                if(_healthPacksPool[i]._container.transform.position.z < -5f)
+                if(_healthPacksPool[i]._container.transform.position.z < -PowerUp.HEALTH_PACK_DESTROYING_DISTANCE)
                 {
                     _healthPacksPool[i].gameObject.SetActiveRecursively(false);            
                 }
@@ -810,7 +810,7 @@ public class GameLogic : MonoBehaviour
     private void updatePalms()
     {
         // A palm is tried every 5.5 units, and only when the front slot is free.
-        if(!_palmsPool[0].gameObject.active && _lastPalmMotorcycleDistance + 5.5f < _motorcycle._coveredDistance)
+        if(!_palmsPool[0].gameObject.active && _lastPalmMotorcycleDistance + Palm.APPEAR_INTERVAL < _motorcycle._coveredDistance)
         {
             _lastPalmMotorcycleDistance = _motorcycle._coveredDistance;
 			
@@ -821,7 +821,7 @@ public class GameLogic : MonoBehaviour
         {
             if(_palmsPool[i].gameObject.active)
             {
-                if(_palmsPool[i]._container.transform.position.z < -5f)
+                if(_palmsPool[i]._container.transform.position.z < -Palm.DESTROYING_DISTANCE)
                 {
                     _palmsPool[i].gameObject.SetActiveRecursively(false);            
                 }
@@ -839,7 +839,7 @@ public class GameLogic : MonoBehaviour
     private void enablePalm(float certainZ = -1f)
     {
         // 80% of calls place a palm, giving gaps in the rows.
-        if(Random.value < 0.8f)
+        if(Random.value < Palm.CREATION_CHANCE)
         {
             Palm palm = _palmsPool[0];
             _palmsPool.RemoveAt(0);
@@ -850,7 +850,7 @@ public class GameLogic : MonoBehaviour
             
             if(certainZ == -1f)
             {
-                palm._container.transform.position = new Vector3(palm._container.transform.position.x, palm._container.transform.position.y, 60f);
+                palm._container.transform.position = new Vector3(palm._container.transform.position.x, palm._container.transform.position.y, Palm.CREATION_DISTANCE);
             }
             else
             {
@@ -859,13 +859,13 @@ public class GameLogic : MonoBehaviour
             
             // Palms alternate sides between lanes 1 and 3. The last lane is recorded even when the
             // palm is hidden for overlapping an object.
-            if(_lastPalmLane == 1)
+            if(_lastPalmLane == Palm.LEFT_LANE)
             {
-                palm.lane = 3;
+                palm.lane = Palm.RIGHT_LANE;
             }
             else
             {
-                palm.lane = 1;
+                palm.lane = Palm.LEFT_LANE;
             }
             
             foreach(OtherEnvironmentObject temp in _otherEnvironmentObjectsPool)
@@ -886,11 +886,11 @@ public class GameLogic : MonoBehaviour
     {
         // Every 20 or more units there is a 50% chance to start a coin row. The counter blocks new
         // rows until the current one is done.
-        if(_lastCoinArrayMotorcycleDistance + 20 < _motorcycle._coveredDistance && _creatingCoinCounter <= 0)
+        if(_lastCoinArrayMotorcycleDistance + PowerUp.COIN_ARRAY_APPEAR_INTERVAL < _motorcycle._coveredDistance && _creatingCoinCounter <= 0)
         {
             _lastCoinArrayMotorcycleDistance = _motorcycle._coveredDistance;
             
-            if(Random.value < 0.5f)
+            if(Random.value < PowerUp.COIN_ARRAY_CREATION_CHANCE)
             {
                 int laneIndex = CustomTerrain.getRandomLane();
                 
@@ -903,7 +903,7 @@ public class GameLogic : MonoBehaviour
                 
                 // Placed one frame's travel beyond 55, so the coin's first update brings it to
                 // about 55.
-                puTemp._container.transform.position = new Vector3(0f, 0f, 55f + _motorcycle._speed * _deltaTime);
+                puTemp._container.transform.position = new Vector3(0f, 0f, PowerUp.COIN_CREATION_DISTANCE + _motorcycle._speed * _deltaTime);
                 puTemp.lane = laneIndex;
                 
                 _lastCoinMotorcycleDistance = _motorcycle._coveredDistance;
@@ -911,9 +911,9 @@ public class GameLogic : MonoBehaviour
                 _creatingCoinCounter = 1;
             }
         }
-        else if(_creatingCoinCounter > 0 && _creatingCoinCounter < 5)
+        else if(_creatingCoinCounter > 0 && _creatingCoinCounter < PowerUp.COIN_MAX_IN_A_ROW)
         {
-            if(_lastCoinMotorcycleDistance + 2 < _motorcycle._coveredDistance)
+            if(_lastCoinMotorcycleDistance + PowerUp.COIN_APPEAR_INTERVAL < _motorcycle._coveredDistance)
             {
                 PowerUp puTemp = _coinsPool[0];
                 _coinsPool.RemoveAt(0);
@@ -922,14 +922,14 @@ public class GameLogic : MonoBehaviour
                 puTemp.gameObject.SetActiveRecursively(true);
                 puTemp.showWithAlpha();
                 
-                puTemp._container.transform.position = new Vector3(0f, 0f, 55f + _motorcycle._speed * _deltaTime);
+                puTemp._container.transform.position = new Vector3(0f, 0f, PowerUp.COIN_CREATION_DISTANCE + _motorcycle._speed * _deltaTime);
                 puTemp.lane = _lastCoinLane;
                 _lastCoinMotorcycleDistance = _motorcycle._coveredDistance;
                 
                 _creatingCoinCounter++;
             }
         }
-        else if(_creatingCoinCounter >= 5)
+        else if(_creatingCoinCounter >= PowerUp.COIN_MAX_IN_A_ROW)
         {
             _creatingCoinCounter = 0;
             _lastCoinArrayMotorcycleDistance = _motorcycle._coveredDistance;
@@ -941,7 +941,7 @@ public class GameLogic : MonoBehaviour
             {
                 // Coins and health packs are recycled once they are 5 units behind. Larger objects
                 // use -10.
-                if(_coinsPool[i]._container.transform.position.z < -5f)
+                if(_coinsPool[i]._container.transform.position.z < -PowerUp.COIN_DESTROYING_DISTANCE)
                 {
                     _coinsPool[i].gameObject.SetActiveRecursively(false);            
                 }
@@ -959,28 +959,28 @@ public class GameLogic : MonoBehaviour
         
         // Each timer is checked in turn, and the first one that has expired wins. Only one object
         // is considered per frame, and only that timer resets.
-        if(_lastOEOBridgeMotorcycleDistance + 100 < _motorcycle._coveredDistance)
+        if(_lastOEOBridgeMotorcycleDistance + OtherEnvironmentObject.BRIDGE_APPEAR_INTERVAL < _motorcycle._coveredDistance)
         {
             _createCurrentOEO = true;
             _oeoIndex = Random.Range((int)OtherEnvironmentObject.BRIDGE_INDEXES.x, (int)OtherEnvironmentObject.BRIDGE_INDEXES.y + 1);
             
             _lastOEOBridgeMotorcycleDistance = _motorcycle._coveredDistance;
         }
-        else if(_lastOEOHouseMotorcycleDistance + 50 < _motorcycle._coveredDistance)
+        else if(_lastOEOHouseMotorcycleDistance + OtherEnvironmentObject.HOUSE_APPEAR_INTERVAL < _motorcycle._coveredDistance)
         {
             _createCurrentOEO = true;
             _oeoIndex = Random.Range((int)OtherEnvironmentObject.HOUSE_INDEXES.x, (int)OtherEnvironmentObject.HOUSE_INDEXES.y + 1);
             
             _lastOEOHouseMotorcycleDistance = _motorcycle._coveredDistance;
         }        
-        else if(_lastOEOPitMotorcycleDistance + 200 < _motorcycle._coveredDistance)
+        else if(_lastOEOPitMotorcycleDistance + OtherEnvironmentObject.PIT_APPEAR_INTERVAL < _motorcycle._coveredDistance)
         {
             _createCurrentOEO = true;
             _oeoIndex = Random.Range((int)OtherEnvironmentObject.PIT_INDEXES.x, (int)OtherEnvironmentObject.PIT_INDEXES.y + 1);
             
             _lastOEOPitMotorcycleDistance = _motorcycle._coveredDistance;
         }
-        else if(_lastOEOBrokenCarMotorcycleDistance + 75 < _motorcycle._coveredDistance)
+        else if(_lastOEOBrokenCarMotorcycleDistance + OtherEnvironmentObject.BROKEN_CAR_APPEAR_INTERVAL < _motorcycle._coveredDistance)
         {
             _createCurrentOEO = true;
             _oeoIndex = Random.Range((int)OtherEnvironmentObject.BROKEN_CAR_INDEXES.x, (int)OtherEnvironmentObject.BROKEN_CAR_INDEXES.y + 1);
@@ -997,34 +997,34 @@ public class GameLogic : MonoBehaviour
             {
                 // The chance to spawn depends on the kind in the slot: bridge 10%, pit 40%, broken
                 // car 50%, house 60% except 20% in environment 1.
-                if((_otherEnvironmentObjectsPool[_oeoIndex]._isBridge && random < 0.1f) ||
-                    (CustomEnvironment._type == 0 && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < 0.6f) ||
-                    (CustomEnvironment._type == 1 && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < 0.2f) ||
-                    (CustomEnvironment._type == 2 && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < 0.6f) ||
-                    (CustomEnvironment._type == 3 && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < 0.6f) ||
-                    (CustomEnvironment._type == 4 && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < 0.6f) ||
-                    (_otherEnvironmentObjectsPool[_oeoIndex]._isPit && random < 0.4f) ||
-                    (_otherEnvironmentObjectsPool[_oeoIndex]._isBrokenCar && random < 0.5f))
+                if((_otherEnvironmentObjectsPool[_oeoIndex]._isBridge && random < OtherEnvironmentObject.BRIDGE_CREATION_CHANCE) ||
+                    (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_A && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < OtherEnvironmentObject.HOUSE_CREATION_CHANCE_ENV_1) ||
+                    (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_B && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < OtherEnvironmentObject.HOUSE_CREATION_CHANCE_ENV_2) ||
+                    (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_C && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < 0.6f) ||
+                    (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_D && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < 0.6f) ||
+                    (CustomEnvironment._type == CustomEnvironment.ENVIRONMENT_E && _otherEnvironmentObjectsPool[_oeoIndex]._isHouse && random < 0.6f) ||
+                    (_otherEnvironmentObjectsPool[_oeoIndex]._isPit && random < OtherEnvironmentObject.PIT_CREATION_CHANCE) ||
+                    (_otherEnvironmentObjectsPool[_oeoIndex]._isBrokenCar && random < OtherEnvironmentObject.BROKEN_CAR_CREATION_CHANCE))
                 {
                     _lastSpawnedOEO = _otherEnvironmentObjectsPool[_oeoIndex];
                     // These objects go only in lane 1 or lane 3.
                     if(Random.value < 0.5)
                     {
-                        _lastSpawnedOEO.lane = 1;
+                        _lastSpawnedOEO.lane = OtherEnvironmentObject.LEFT_LANE;
                     }
                     else
                     {
-                        _lastSpawnedOEO.lane = 3;
+                        _lastSpawnedOEO.lane = OtherEnvironmentObject.RIGHT_LANE;
                     }
                     
                     // Pits are placed much farther ahead, at 200 units, than other objects at 70.
                     if(_lastSpawnedOEO._isPit)
                     {
-                        _lastSpawnedOEO._container.transform.position = new Vector3(_lastSpawnedOEO._container.transform.position.x, _lastSpawnedOEO._container.transform.position.y, 200f);
+                        _lastSpawnedOEO._container.transform.position = new Vector3(_lastSpawnedOEO._container.transform.position.x, _lastSpawnedOEO._container.transform.position.y, OtherEnvironmentObject.PIT_CREATION_DISTANCE);
                     }
                     else
                     {
-                        _lastSpawnedOEO._container.transform.position = new Vector3(_lastSpawnedOEO._container.transform.position.x, _lastSpawnedOEO._container.transform.position.y, 70f);
+                        _lastSpawnedOEO._container.transform.position = new Vector3(_lastSpawnedOEO._container.transform.position.x, _lastSpawnedOEO._container.transform.position.y, OtherEnvironmentObject.CREATION_DISTANCE);
                     }
                     
                     if(_lastSpawnedOEO._isBrokenCar)
@@ -1042,7 +1042,7 @@ public class GameLogic : MonoBehaviour
         {
             if(_otherEnvironmentObjectsPool[i].gameObject.active)
             {
-                if(_otherEnvironmentObjectsPool[i]._container.transform.position.z < -10f)
+                if(_otherEnvironmentObjectsPool[i]._container.transform.position.z < OtherEnvironmentObject.DESTROYING_DISTANCE)
                 {
                     _otherEnvironmentObjectsPool[i].gameObject.SetActiveRecursively(false);            
                 }

@@ -204,28 +204,28 @@ public class InGameHUD : MonoBehaviour {
 			
 			switch(achievement)
 			{
-			case 2:
+			case Achievement.ACHIEVEMENT_COLLECT_1000_COINS:
 				_achievementText.text = "COLLECT\n1000 COINS";
 				break;
-			case 3:
+			case Achievement.ACHIEVEMENT_COLLECT_2000_COINS:
 				_achievementText.text = "COLLECT\n2000 COINS";
 				break;
-			case 1:
+			case Achievement.ACHIEVEMENT_COLLECT_500_COINS:
 				_achievementText.text = "COLLECT\n500 COINS";
 				break;
-			case 5:
+			case Achievement.ACHIEVEMENT_DRIVE_100_MILES:
 				_achievementText.text = "DRIVE\n100 MILES";
 				break;
-			case 6:
+			case Achievement.ACHIEVEMENT_DRIVE_300_MILES:
 				_achievementText.text = "DRIVE\n300 MILES";
 				break;
-			case 4:
+			case Achievement.ACHIEVEMENT_FIRST_BLOOD:
 				_achievementText.text = "FIRST BLOOD";
 				break;
-			case 0:
+			case Achievement.ACHIEVEMENT_HIT_THE_COP:
 				_achievementText.text = "HIT THE COP";
 				break;
-			case 7:
+			case Achievement.ACHIEVEMENT_TWO_MILES_WITHOUT_HIT:
 				_achievementText.text = "TWO MILES\nWITHOUT HIT";
 				break;
 			default:

@@ -75,7 +75,7 @@ public class MenuLogic : MonoBehaviour {
 		set
 		{
 			// Setting the same index again does nothing, so no fade or texture swap repeats.
-			if(value>=0 && value<5 && value!=_currentSelectedEnvironmentIndex) 
+			if(value>=0 && value<CustomEnvironment.TOTAL_TYPES && value!=_currentSelectedEnvironmentIndex) 
 			{
 				_currentSelectedEnvironmentIndex = value;
 				CustomEnvironment._type = _currentSelectedEnvironmentIndex;
@@ -205,13 +205,13 @@ public class MenuLogic : MonoBehaviour {
 			_menuUI.init();
 			if(isMainMenuSync)
 			{
-				_menuUI.setActiveLayer(1);
+				_menuUI.setActiveLayer(MenuUI.LAYER_MAIN_MENU);
 				Debug.Log("MenuLogic:Start show LAYER_MAIN_MENU");
 				SplshPre.renderer.material.color = new Color(1f,1f,1f,0f);
 			}
 			else
 			{
-				_menuUI.setActiveLayer(5);
+				_menuUI.setActiveLayer(MenuUI.LAYER_ENVIRONMENT_SELECT);
 				Debug.Log("MenuLogic:Start show LAYER_ENVIRONMENT_SELECT");
 				SplshPre.renderer.material.color = new Color(1f,1f,1f,0f);
 			}
@@ -263,7 +263,7 @@ public class MenuLogic : MonoBehaviour {
 	IEnumerator showMainMenuAfterSplash() {
 		yield return new WaitForSeconds(1.1f);
 		_menuUI.init();
-		_menuUI.setActiveLayer(1);
+		_menuUI.setActiveLayer(MenuUI.LAYER_MAIN_MENU);
 		isMainMenu = true;
 		audioMusic.play();
 		Holoville.HOTween.HOTween.To(SplshPre.renderer.material, 0.5f, new TweenParms().Prop("color", new PlugColor(new Color(0f,0f,0f,0f))).Delay(0.3f));
@@ -282,7 +282,7 @@ public class MenuLogic : MonoBehaviour {
         // Game service buttons appear only if sign-in succeeded and the main menu is still the
         // active layer when authentication returns.
         Social.localUser.Authenticate((bool success)=>{
-            if(success && MenuUI._activeLayer==1)
+            if(success && MenuUI._activeLayer==MenuUI.LAYER_MAIN_MENU)
             {
                 _menuUI._mainMenuHUD.showGKButtons();
             }
@@ -323,7 +323,7 @@ public class MenuLogic : MonoBehaviour {
 	
 	void Update () {
 		//frame rate normalization
-		_deltaTime = Time.deltaTime*30;
+		_deltaTime = Time.deltaTime*GameLogic.TARGET_FRAMERATE;
 		updateMotorcycleScroll ();
 		bypassCarsUpdate();
 		inputAndCameraUpdate();
@@ -331,7 +331,7 @@ public class MenuLogic : MonoBehaviour {
 		backTimer++;
         if(Application.platform==RuntimePlatform.Android)
         {
-		if (Input.GetKey(KeyCode.Escape) && backTimer >= 20 && MenuUI._activeLayer==1) 
+		if (Input.GetKey(KeyCode.Escape) && backTimer >= 20 && MenuUI._activeLayer==MenuUI.LAYER_MAIN_MENU) 
 		{
 						// A negative value delays the next accepted back press by about 70 frames.
 						backTimer = -50;

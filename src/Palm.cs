@@ -36,21 +36,21 @@ public class Palm : MonoBehaviour, CollidingObject
 			switch(CustomEnvironment._type)
 			{
 				
-			case 1:
+			case CustomEnvironment.ENVIRONMENT_B:
 				// Only lanes 1 and 3 move the palm; any other lane leaves x unchanged.
-				if (_lane == 1)
+				if (_lane == LEFT_LANE)
 				{
 					_container.transform.position = new Vector3(-X_OFFSET - Random.value * RANDOM_X_OFFSET_MULTIPLIER * (1.5f), _container.transform.position.y, _container.transform.position.z);
-				}else if (_lane == 3)
+				}else if (_lane == RIGHT_LANE)
 				{
 					_container.transform.position = new Vector3(X_OFFSET + Random.value * RANDOM_X_OFFSET_MULTIPLIER * (1.5f), _container.transform.position.y, _container.transform.position.z);
 				}
 				break;
 			default:
-				if (_lane == 1)
+				if (_lane == LEFT_LANE)
 				{
 					_container.transform.position = new Vector3(-X_OFFSET - Random.value * RANDOM_X_OFFSET_MULTIPLIER, _container.transform.position.y, _container.transform.position.z);
-				}else if (_lane == 3)
+				}else if (_lane == RIGHT_LANE)
 				{
 					_container.transform.position = new Vector3(X_OFFSET + Random.value * RANDOM_X_OFFSET_MULTIPLIER, _container.transform.position.y, _container.transform.position.z);
 				}

@@ -20,7 +20,7 @@ public class PowerUpCollider : MonoBehaviour {
 			if(_powerUp._isCoin)
 			{
 				_powerUp.gameObject.SetActiveRecursively(false);
-				_gameLogic._score+=10;
+				_gameLogic._score+=PowerUp.COIN_POINTS;
 				_gameLogic._coinsCollected++;
 				_motorcycle.audio.PlayOneShot(_motorcycle._au_coinSound,0.3f);
 			}
@@ -33,7 +33,7 @@ public class PowerUpCollider : MonoBehaviour {
 					// revived; the pack vanishes either way.
 					if(_motorcycle.health>=0.0010001f)
 					{
-						_motorcycle.health +=20;
+						_motorcycle.health +=PowerUp.HEALTH_PACK_POINTS;
 						_motorcycle.audio.PlayOneShot(_motorcycle._au_healthSound,1.5f);
 					}
 				}

@@ -134,7 +134,7 @@ public class ProgressManager : MonoBehaviour
 			}
 		}
 		
-		_environmentStatus = new bool[5];
+		_environmentStatus = new bool[CustomEnvironment.TOTAL_TYPES];
 		
 		for(int i = 0 ; i < _environmentStatus.Length; i++)
 		{
@@ -214,9 +214,9 @@ public class ProgressManager : MonoBehaviour
 		}
 		
 		
-		_environmentStatus = new bool[5];
+		_environmentStatus = new bool[CustomEnvironment.TOTAL_TYPES];
 			
-		for(int i = 0; i < 5 ; i++)
+		for(int i = 0; i < CustomEnvironment.TOTAL_TYPES ; i++)
 		{
 			// Missing scenery keys load as locked rather than failing.
 			if (PlayerPrefs.HasKey(SaveKeys.NA_ENVIRONMENT_STATUS + i))

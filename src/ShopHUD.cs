@@ -191,9 +191,9 @@ public class ShopHUD : MonoBehaviour {
 
     void OnApplicationPause(bool pauseStatus)
     {
-        // On resume while layer 7 is active, puts the coin label back at the same offset that init
+        // On resume while the shop is active, puts the coin label back at the same offset that init
         // uses.
-        if(MenuUI._activeLayer==7 && !pauseStatus){
+        if(MenuUI._activeLayer==MenuUI.LAYER_SHOP && !pauseStatus){
             _coinsText.positionFromBottom(0.17f);
         }
     }

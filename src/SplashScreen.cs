@@ -34,15 +34,15 @@ public class SplashScreen : MonoBehaviour
 		
 		menuLogic.isMainMenu = true;
 		
-		menuLogic._menuUI.setActiveLayer(1);
+		menuLogic._menuUI.setActiveLayer(MenuUI.LAYER_MAIN_MENU);
 		audioMusic.play();
 		
 		AdsManager.instance.requestAd();
 
 		Social.localUser.Authenticate((bool success) => {
 			// The callback may arrive after the player has left the main menu, so the buttons are
-			// shown only if sign-in succeeded and layer 1 is still active.
-			if (success && MenuUI._activeLayer == 1)
+			// shown only if sign-in succeeded and the main menu is still active.
+			if (success && MenuUI._activeLayer == MenuUI.LAYER_MAIN_MENU)
 			{
 				menuLogic._menuUI._mainMenuHUD.showGKButtons();
 			}

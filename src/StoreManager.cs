@@ -301,7 +301,7 @@ public class StoreManager : MonoBehaviour
 			MenuLogic local_menuLogic = GameObject.Find("Main Camera").GetComponent(typeof(MenuLogic)) as MenuLogic;
 			if(local_menuLogic)
 			{
-				if(MenuUI._activeLayer == 7)
+				if(MenuUI._activeLayer == MenuUI.LAYER_SHOP)
 					local_menuLogic._menuUI._shopHUD.updateState();
 			}
 		}
@@ -326,7 +326,7 @@ public class StoreManager : MonoBehaviour
 			MenuLogic local_menuLogic = GameObject.Find("Main Camera").GetComponent(typeof(MenuLogic)) as MenuLogic;
 			if(local_menuLogic)
 			{
-				if(MenuUI._activeLayer == 7)
+				if(MenuUI._activeLayer == MenuUI.LAYER_SHOP)
 					local_menuLogic._menuUI._shopHUD.updateState();
 			}
 		}
@@ -349,7 +349,7 @@ public class StoreManager : MonoBehaviour
 			MenuLogic local_menuLogic = GameObject.Find("Main Camera").GetComponent(typeof(MenuLogic)) as MenuLogic;
 			if(local_menuLogic)
 			{
-				if(MenuUI._activeLayer == 7)
+				if(MenuUI._activeLayer == MenuUI.LAYER_SHOP)
 					local_menuLogic._menuUI._shopHUD.updateState();
 			}
 		}
@@ -373,7 +373,7 @@ public class StoreManager : MonoBehaviour
 			MenuLogic local_menuLogic = GameObject.Find("Main Camera").GetComponent(typeof(MenuLogic)) as MenuLogic;
 			if(local_menuLogic)
 			{
-				if(MenuUI._activeLayer == 7)
+				if(MenuUI._activeLayer == MenuUI.LAYER_SHOP)
 					local_menuLogic._menuUI._shopHUD.updateState();
 			}
 		}
