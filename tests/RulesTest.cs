@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// The rules that the jobs rest on, tested on their own.
+// The game's rules, tested on their own.
 public abstract class RulesTest : GameTest
 {
 	protected GameLogic startRound()

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The menu's jobs, played from level 0 with taps and keys.
-public class MenuJobsTest : GameTest
+// The menu's screens and services, played from level 0 with taps and keys.
+public class MenuTest : GameTest
 {
 	static MenuLogic menu()
 	{

@@ -4,8 +4,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// The round's jobs, each started from level 0 and played through the menu's buttons.
-public class RoundJobsTest : GameTest
+// A round of play, each case started from level 0 and played through the menu's buttons.
+public class RoundTest : GameTest
 {
 	// Play, the daily reward when it comes, the environment and bike pickers' go buttons; then the
 	// help screen's button if asked.
