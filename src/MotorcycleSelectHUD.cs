@@ -30,15 +30,15 @@ public class MotorcycleSelectHUD: MonoBehaviour
 	{
 		screen_size = _menuLogic.screen_size;
 		
-		Vector3 robin = new Vector3 (0, 0, 0);
-		robin.y = StoreManager.instance.padding * screen_size;
+		Vector3 paddingOffset = new Vector3 (0, 0, 0);
+		paddingOffset.y = StoreManager.instance.padding * screen_size;
 		
 		_chooseYourMotorcycleText = text.addTextInstance ("CHOOSE YOUR\nMOTORCYCLE", 0.0f, 0.0f);
 		_chooseYourMotorcycleText.textScale = 0.8f * screen_size;
 		
 		_chooseYourMotorcycleText.positionFromTop(0.01f * screen_size);
 		
-		_chooseYourMotorcycleText.position += robin;
+		_chooseYourMotorcycleText.position += paddingOffset;
 		
 		_coinsText = text.addTextInstance ("COINS:", 0.0f, 0.0f);
 		_coinsText.textScale = 0.6f * screen_size;
@@ -94,9 +94,9 @@ public class MotorcycleSelectHUD: MonoBehaviour
 		_currentMotorcycle = index;
 		if(_visible)
 		{
-			bool st = ProgressManager.getMotorcycleUnlockedStatus(index);
+			bool unlocked = ProgressManager.getMotorcycleUnlockedStatus(index);
 			// Buy and Go share the bottom-right corner, so exactly one of them is shown at a time.
-			if(st)
+			if(unlocked)
 			{
 				_buyButton.hidden = true;
 				_goButton.hidden = false;
@@ -108,9 +108,9 @@ public class MotorcycleSelectHUD: MonoBehaviour
 			}
 			
 			_costText.text = "COST: " + ProgressManager.getMotorcycleCost(_currentMotorcycle).ToString();
-			_costText.hidden = st;
+			_costText.hidden = unlocked;
 			
-			_motorcycleLock.hidden = st;
+			_motorcycleLock.hidden = unlocked;
 			
 			_coinsText.text = "COINS: " + ProgressManager._coins;
 		}
