@@ -124,7 +124,7 @@ public class LoseHUD : MonoBehaviour {
 		// The menu opens on the environment picker, with the bikes lined up at the chosen one.
 		MenuLogic.isMainMenuSync = false;
 		MenuLogic.immediateMotoSet = true;
-		Application.LoadLevel("MainMenu");
+		Application.LoadLevel(Scenes.LEVEL_MENU);
 	}
 	
 	//////////////////////////////////////

@@ -156,7 +156,7 @@ public class MotorcycleSelectHUD: MonoBehaviour
 		// shown bike; a bike that is not owned or does not fit the environment does not start it.
 		if(ProgressManager.getMotorcycleUnlockedStatus(_currentMotorcycle) && CustomEnvironment.getMotoAvailableInEnvironment(_currentMotorcycle))
 		{
-			Application.LoadLevel("Game");
+			Application.LoadLevel(Scenes.LEVEL_GAME);
 		}
 	}
 	

@@ -68,7 +68,7 @@ public class PauseHUD : MonoBehaviour {
 		StoreManager.instance.muteSound(false);
 		MenuLogic.isMainMenuSync = true;
 		MenuLogic.immediateMotoSet = true;
-		Application.LoadLevel("MainMenu");
+		Application.LoadLevel(Scenes.LEVEL_MENU);
 	}
 	
 	//////////////////////////////////////
